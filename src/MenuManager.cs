@@ -42,6 +42,8 @@ public class MenuManager : MonoBehaviour
 		if (!PlayerPrefs.HasKey ("scores"))
 			PlayerPrefs.SetInt ("scores", 0);
 
+		PlayerPrefs.SetInt ("levelMax", LevelMax);
+
 		// Sound is on only when the saved value is exactly 1. Any other value mutes the audio
 		// listener.
 		cameraAudioListener.enabled = (PlayerPrefs.GetInt("sound")!=1)?false:true;
