@@ -27,7 +27,7 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); }
 		}
 
-		static void Send(Component c, string message)
+		internal static void Send(Component c, string message)
 		{
 			MethodInfo m = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m != null) Call(c, m);
@@ -162,8 +162,7 @@ namespace UnityEngine
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.Remove();
 			foreach (Component c in components)
 			{
-				MethodInfo onDestroy = c.GetType().GetMethod("OnDestroy", BindingFlags.Instance | BindingFlags.NonPublic);
-				if (c.awoken && onDestroy != null) Engine.Call(c, onDestroy);
+				if (c.awoken) Engine.Send(c, "OnDestroy");
 				c.destroyed = true;
 			}
 			destroyed = true;
