@@ -49,7 +49,7 @@ public static class Player
 		Engine.Frame(Step, delegate
 		{
 			if (words[0] == "show")
-				foreach (GameObject g in Engine.objects.Where(g => g.transform.parent == null).ToList()) Show(g, "");
+				foreach (GameObject g in Engine.Roots()) Show(g, "");
 			else if (words[0] != "" && !Do(words))
 				Console.WriteLine("Cannot carry out \"" + line + "\": no such active object, method or argument");
 		});

@@ -18,6 +18,7 @@ namespace UnityEngine
 		static List<(MonoBehaviour target, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
 
 		internal static IEnumerable<GameObject> Active() { return objects.Where(g => g.activeInHierarchy); }
+		internal static List<GameObject> Roots() { return objects.Where(g => g.transform.parent == null).ToList(); }
 		internal static void Later(Action action) { later.Add(action); }
 		internal static void Invoke(MonoBehaviour target, string method, float delay) { invokes.Add((target, method, clock + delay)); }
 
@@ -66,7 +67,7 @@ namespace UnityEngine
 			if (pending < 0) return;
 			int index = pending;
 			pending = -1;
-			foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) g.Remove();
+			foreach (GameObject g in Roots()) g.Remove();
 			scenes[index].build();
 			Awake();
 		}
