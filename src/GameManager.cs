@@ -205,64 +205,64 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 		
-		foreach(NavMeshPointGo pn in points[random])
+		foreach(NavMeshPointGo point in points[random])
 		{
-			foreach (InteractiveObj face in pn.Obj) 
+			foreach (InteractiveObj door in point.Obj) 
 			{
 				// This comparison relies on the enum order of InteractiveObj.Interact, where every
 				// value up to LockedDoor counts as a door kind. The name check limits locking to
 				// objects named as doors.
-				if (face.obj <= InteractiveObj.Interact.LockedDoor && face.name.Contains ("Door")) 
+				if (door.obj <= InteractiveObj.Interact.LockedDoor && door.name.Contains ("Door")) 
 				{
-					face.isLocked = true;
+					door.isLocked = true;
 					// Doors of this room open with Keys[1], and the key spawned inside it is
 					// Keys[2]. Each room's key therefore opens the next locked room, and the last
 					// one opens the exit.
-					face.key = Keys [1];
-					face.ChangeColor ();
+					door.key = Keys [1];
+					door.ChangeColor ();
 				}
 			}
 		}
 		//генерация для первого ключа
-		List<List<int>> face2 = new List<List<int>> ();
-		List<int> temp2 = new List<int> ();
+		List<List<int>> keySlots = new List<List<int>> ();
+		List<int> keyPoints = new List<int> ();
 		for(int i =0;i<points [random].Count;i++)
 		{
 			// Only points whose single NextRoom is their own room qualify, i.e. points that lead
 			// nowhere else. FakeKey slots on them become key spots.
 			if (points [random] [i].NextRoom.Count == 1 && points [random] [i].CurRoom == points [random] [i].NextRoom [0] && !key1placed) 
 			{
-				List<int> temp = new List<int> ();
+				List<int> slots = new List<int> ();
 				for(int j =0; j<points [random] [i].Obj.Length;j++)
 				{
 					if (points [random] [i].Obj [j].obj == InteractiveObj.Interact.FakeKey && !key1placed) 
 					{
-						temp.Add (j);
+						slots.Add (j);
 					}
 				}
-				if (temp.Count > 0) 
+				if (slots.Count > 0) 
 				{
-					face2.Add (temp);
-					temp2.Add (i);
+					keySlots.Add (slots);
+					keyPoints.Add (i);
 				}
 			}
 		}
-		// If no point qualified, temp2 is empty, pick is 0, and face2[0] throws. Every chosen room
+		// If no point qualified, keyPoints is empty, pick is 0, and keySlots[0] throws. Every chosen room
 		// needs at least one FakeKey on such a point.
-		int pick = UnityEngine.Random.RandomRange (0, temp2.Count);
-		int random2 = UnityEngine.Random.RandomRange (0, face2[pick].Count);
-		InteractiveObj face3 = points [random] [temp2 [pick]].Obj [face2 [pick] [random2]];
-		GameObject temp3 = Instantiate (GameManager.Instance.Keys [2], (points [random] [temp2[pick]].Obj [face2 [pick] [random2]]).gameObject.transform.position, points [random] [temp2[pick]].Obj [face2 [pick] [random2]].gameObject.transform.rotation) as GameObject;
+		int pick = UnityEngine.Random.RandomRange (0, keyPoints.Count);
+		int slot = UnityEngine.Random.RandomRange (0, keySlots[pick].Count);
+		InteractiveObj fakeKey = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]];
+		GameObject key = Instantiate (GameManager.Instance.Keys [2], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation) as GameObject;
 		// Layer 0 is Unity's Default layer, so the new key does not inherit the fake's layer.
-		temp3.layer = 0;
-		temp3.transform.parent = points [random] [temp2 [pick]].Obj [face2 [pick] [random2]].transform.parent;
+		key.layer = 0;
+		key.transform.parent = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]].transform.parent;
 		// Swaps the new key into the point's Obj array before the fake is destroyed, so the array
 		// never refers to a destroyed object.
-		points [random] [temp2[pick]].Obj [face2 [pick] [random2]] = temp3.GetComponent<InteractiveObj> ();
-		Destroy (face3.gameObject);
+		points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]] = key.GetComponent<InteractiveObj> ();
+		Destroy (fakeKey.gameObject);
 		key1placed = true;
-		face2.Clear ();
-		temp2.Clear ();
+		keySlots.Clear ();
+		keyPoints.Clear ();
 		//второй ключ
 		random = UnityEngine.Random.RandomRange(0,roomslist.Count);//генерация комнаты для второго ключа и закрытие дверей
 		NavMeshPointGo.Room rom1 = roomslist[random];
@@ -277,15 +277,15 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 
-		foreach(NavMeshPointGo pn in points[random])
+		foreach(NavMeshPointGo point in points[random])
 		{
-			foreach (InteractiveObj face in pn.Obj) 
+			foreach (InteractiveObj door in point.Obj) 
 			{
-				if (face.obj <= InteractiveObj.Interact.LockedDoor && face.name.Contains ("Door")) 
+				if (door.obj <= InteractiveObj.Interact.LockedDoor && door.name.Contains ("Door")) 
 				{
-					face.isLocked = true;
-					face.key = Keys [0];
-					face.ChangeColor ();
+					door.isLocked = true;
+					door.key = Keys [0];
+					door.ChangeColor ();
 				}
 			}
 		}
@@ -294,32 +294,32 @@ public class GameManager : MonoBehaviour {
 		{
 			if (points [random] [i].NextRoom.Count == 1 && points [random] [i].CurRoom == points [random] [i].NextRoom [0]) 
 			{
-				List<int> temp = new List<int> ();
+				List<int> slots = new List<int> ();
 				for(int j =0; j<points [random] [i].Obj.Length;j++)
 				{
 					if (points [random] [i].Obj [j].obj == InteractiveObj.Interact.FakeKey) 
 					{
-						temp.Add (j);
+						slots.Add (j);
 					}
 				}
-				if (temp.Count > 0) 
+				if (slots.Count > 0) 
 				{
-					face2.Add (temp);
-					temp2.Add (i);
+					keySlots.Add (slots);
+					keyPoints.Add (i);
 				}
 			}
 		}
-		pick = UnityEngine.Random.RandomRange (0, temp2.Count);
-		random2 = UnityEngine.Random.RandomRange (0, face2[pick].Count);
-		face3 = points [random] [temp2 [pick]].Obj [face2 [pick] [random2]];
-		temp3 = Instantiate (GameManager.Instance.Keys [1], (points [random] [temp2[pick]].Obj [face2 [pick] [random2]]).gameObject.transform.position, points [random] [temp2[pick]].Obj [face2 [pick] [random2]].gameObject.transform.rotation) as GameObject;
-		temp3.layer = 0;
-		temp3.transform.parent = points [random] [temp2 [pick]].Obj [face2 [pick] [random2]].transform.parent;
-		points [random] [temp2[pick]].Obj [face2 [pick] [random2]] = temp3.GetComponent<InteractiveObj> ();
-		Destroy (face3.gameObject);
+		pick = UnityEngine.Random.RandomRange (0, keyPoints.Count);
+		slot = UnityEngine.Random.RandomRange (0, keySlots[pick].Count);
+		fakeKey = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]];
+		key = Instantiate (GameManager.Instance.Keys [1], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation) as GameObject;
+		key.layer = 0;
+		key.transform.parent = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]].transform.parent;
+		points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]] = key.GetComponent<InteractiveObj> ();
+		Destroy (fakeKey.gameObject);
 		key0placed = true;
-		face2.Clear ();
-		temp2.Clear ();
+		keySlots.Clear ();
+		keyPoints.Clear ();
 		//генерация ключа для выхода 
 		random = UnityEngine.Random.RandomRange(0,roomslist.Count);//генерация комнаты для ключа выхода и закрытие дверей
 		NavMeshPointGo.Room rom2 = roomslist[random];
@@ -332,16 +332,16 @@ public class GameManager : MonoBehaviour {
 				break;
 			}
 		}
-		foreach(NavMeshPointGo pn in points[random])
+		foreach(NavMeshPointGo point in points[random])
 		{
-			foreach (InteractiveObj face in pn.Obj) 
+			foreach (InteractiveObj door in point.Obj) 
 			{
 				// Here the doors are unlocked rather than locked, and no name filter is applied.
 				// Every door-kind object on this room's points opens.
-				if (face.obj <= InteractiveObj.Interact.LockedDoor) 
+				if (door.obj <= InteractiveObj.Interact.LockedDoor) 
 				{
-					face.isLocked = false;
-					face.ChangeColor ();
+					door.isLocked = false;
+					door.ChangeColor ();
 				}
 			}
 		}
@@ -349,29 +349,29 @@ public class GameManager : MonoBehaviour {
 		{
 			if (points [random] [i].NextRoom.Count == 1 && points [random] [i].CurRoom == points [random] [i].NextRoom [0]) 
 			{
-				List<int> temp = new List<int> ();
+				List<int> slots = new List<int> ();
 				for(int j =0; j<points [random] [i].Obj.Length;j++)
 				{
 					if (points [random] [i].Obj [j].obj == InteractiveObj.Interact.FakeKey) 
 					{
-						temp.Add (j);
+						slots.Add (j);
 					}
 				}
-				if (temp.Count > 0) 
+				if (slots.Count > 0) 
 				{
-					face2.Add (temp);
-					temp2.Add (i);
+					keySlots.Add (slots);
+					keyPoints.Add (i);
 				}
 			}
 		}
-		pick = UnityEngine.Random.RandomRange (0, temp2.Count);
-		random2 = UnityEngine.Random.RandomRange (0, face2[pick].Count);
-		face3 = points [random] [temp2 [pick]].Obj [face2 [pick] [random2]];
-		temp3 = Instantiate (GameManager.Instance.Keys [0], (points [random] [temp2[pick]].Obj [face2 [pick] [random2]]).gameObject.transform.position, points [random] [temp2[pick]].Obj [face2 [pick] [random2]].gameObject.transform.rotation) as GameObject;
-		temp3.layer = 0;
-		temp3.transform.parent = points [random] [temp2 [pick]].Obj [face2 [pick] [random2]].transform.parent;
-		points [random] [temp2[pick]].Obj [face2 [pick] [random2]] = temp3.GetComponent<InteractiveObj> ();
-		Destroy (face3.gameObject);
+		pick = UnityEngine.Random.RandomRange (0, keyPoints.Count);
+		slot = UnityEngine.Random.RandomRange (0, keySlots[pick].Count);
+		fakeKey = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]];
+		key = Instantiate (GameManager.Instance.Keys [0], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation) as GameObject;
+		key.layer = 0;
+		key.transform.parent = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]].transform.parent;
+		points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]] = key.GetComponent<InteractiveObj> ();
+		Destroy (fakeKey.gameObject);
 		key2placed = true;
 		// The exit is matched by exact object name and needs Keys[2], the key hidden in the first
 		// locked room.
@@ -398,13 +398,13 @@ public class GameManager : MonoBehaviour {
 					break;
 				}
 			}
-			foreach(GameObject enem1 in this.Enemies)
+			foreach(GameObject enemy in this.Enemies)
 			{
 				// ConvertEnum matches by enum name, ignoring case. A room name missing from
 				// AnimatronicsController.Rooms makes Enum.Parse throw.
-				if(enem1.GetComponent<AnimatronicsController>().CurrentRoom==GameManager.ConvertEnum<AnimatronicsController.Rooms>(rom))
+				if(enemy.GetComponent<AnimatronicsController>().CurrentRoom==GameManager.ConvertEnum<AnimatronicsController.Rooms>(rom))
 				{ 
-						enem1.SetActive (true);
+						enemy.SetActive (true);
 				}
 			}
 		}
