@@ -174,18 +174,17 @@ public class GameManager : MonoBehaviour {
 	{
 		int random;
 		List<NavMeshPointGo.Room> roomslist = new List<NavMeshPointGo.Room> ();
-		NavMeshPointGo.Room hall = NavMeshPointGo.Room.Hall; 
 		foreach (NavMeshPointGo pointgo in points[0])
 		{
 			foreach (NavMeshPointGo.Room room in pointgo.NextRoom)
 			{
-					if (!roomslist.Contains (room)  && (int)room < (int)NavMeshPointGo.Room.HideInHall) 
+					if (!roomslist.Contains (room)  && room < NavMeshPointGo.Room.HideInHall) 
 					{
 						roomslist.Add (room);
 					}
 			}
 		}
-		roomslist.Remove (hall);
+		roomslist.Remove (NavMeshPointGo.Room.Hall);
 
 		// Picks the room for the first key from rooms reachable from the Hall. Indices below
 		// HideInHall only, with Hall itself removed, so a hiding spot or the Hall is never chosen.
@@ -193,7 +192,6 @@ public class GameManager : MonoBehaviour {
 		random = UnityEngine.Random.RandomRange(0,roomslist.Count);//генерация комнаты для первого ключа и закрытие дверей
 		NavMeshPointGo.Room rom = roomslist[random];
 		roomslist.RemoveAt (random);
-		string secru = rom.ToString();
 		// Maps the room enum to its index in namelayers, which is also its index in points. If no
 		// name matches, random keeps the value drawn above and the wrong room is used.
 		for(int i =0;i<namelayers.Count;i++)
@@ -252,7 +250,7 @@ public class GameManager : MonoBehaviour {
 		int pick = UnityEngine.Random.RandomRange (0, keyPoints.Count);
 		int slot = UnityEngine.Random.RandomRange (0, keySlots[pick].Count);
 		InteractiveObj fakeKey = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]];
-		GameObject key = Instantiate (GameManager.Instance.Keys [2], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation) as GameObject;
+		GameObject key = Instantiate (GameManager.Instance.Keys [2], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation);
 		// Layer 0 is Unity's Default layer, so the new key does not inherit the fake's layer.
 		key.layer = 0;
 		key.transform.parent = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]].transform.parent;
@@ -267,7 +265,6 @@ public class GameManager : MonoBehaviour {
 		random = UnityEngine.Random.RandomRange(0,roomslist.Count);//генерация комнаты для второго ключа и закрытие дверей
 		NavMeshPointGo.Room rom1 = roomslist[random];
 		roomslist.RemoveAt (random);
-		string secru1 = rom1.ToString();
 		for(int i =0;i<namelayers.Count;i++)
 		{
 			if (namelayers [i] == rom1.ToString ()) 
@@ -312,7 +309,7 @@ public class GameManager : MonoBehaviour {
 		pick = UnityEngine.Random.RandomRange (0, keyPoints.Count);
 		slot = UnityEngine.Random.RandomRange (0, keySlots[pick].Count);
 		fakeKey = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]];
-		key = Instantiate (GameManager.Instance.Keys [1], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation) as GameObject;
+		key = Instantiate (GameManager.Instance.Keys [1], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation);
 		key.layer = 0;
 		key.transform.parent = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]].transform.parent;
 		points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]] = key.GetComponent<InteractiveObj> ();
@@ -323,7 +320,6 @@ public class GameManager : MonoBehaviour {
 		//генерация ключа для выхода 
 		random = UnityEngine.Random.RandomRange(0,roomslist.Count);//генерация комнаты для ключа выхода и закрытие дверей
 		NavMeshPointGo.Room rom2 = roomslist[random];
-		string secru2 = rom2.ToString();
 		for(int i =0;i<namelayers.Count;i++)
 		{
 			if (namelayers [i] == rom2.ToString ()) 
@@ -367,7 +363,7 @@ public class GameManager : MonoBehaviour {
 		pick = UnityEngine.Random.RandomRange (0, keyPoints.Count);
 		slot = UnityEngine.Random.RandomRange (0, keySlots[pick].Count);
 		fakeKey = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]];
-		key = Instantiate (GameManager.Instance.Keys [0], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation) as GameObject;
+		key = Instantiate (GameManager.Instance.Keys [0], (points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]]).gameObject.transform.position, points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]].gameObject.transform.rotation);
 		key.layer = 0;
 		key.transform.parent = points [random] [keyPoints [pick]].Obj [keySlots [pick] [slot]].transform.parent;
 		points [random] [keyPoints[pick]].Obj [keySlots [pick] [slot]] = key.GetComponent<InteractiveObj> ();

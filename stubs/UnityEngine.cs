@@ -95,13 +95,13 @@ namespace UnityEngine
 			return Engine.Active().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			GameObject copy = ((GameObject)original).Copy(null);
+			GameObject copy = (original as GameObject).Copy(null);
 			copy.name = original.name + "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return copy;
+			return copy as T;
 		}
 
 		public static void Destroy(Object obj) { ((GameObject)obj).Remove(); }
