@@ -88,13 +88,13 @@ public class GameManager : MonoBehaviour {
     /// Converts between room enums by name, so both enums must share member names. For example,
     /// Kitchen parses to Rooms.Kitchen.
     /// </summary>
-    public static Rooms ConvertEnum<Rooms>(NavMeshPointGo.Room source)
+    public static TRooms ConvertEnum<TRooms>(NavMeshPointGo.Room source)
     {
-        return (Rooms)System.Enum.Parse(typeof(Rooms), source.ToString(), true);
+        return (TRooms)System.Enum.Parse(typeof(TRooms), source.ToString(), true);
     }
-     public static Rooms ConvertEnum<Rooms>(PlayerController.Rooms source)
+     public static TRooms ConvertEnum<TRooms>(PlayerController.Rooms source)
     {
-        return (Rooms)System.Enum.Parse(typeof(Rooms), source.ToString(), true);
+        return (TRooms)System.Enum.Parse(typeof(TRooms), source.ToString(), true);
     }
     public void Help(string a) 
 	{
