@@ -46,7 +46,7 @@ public class MenuManager : MonoBehaviour
 
 		// Sound is on only when the saved value is exactly 1. Any other value mutes the audio
 		// listener.
-		cameraAudioListener.enabled = (PlayerPrefs.GetInt("sound")!=1)?false:true;
+		cameraAudioListener.enabled = PlayerPrefs.GetInt("sound") == 1;
 	}
 
 	void Awake()

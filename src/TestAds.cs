@@ -48,25 +48,25 @@ public class TestAds : MonoBehaviour
 		}
 	}
 
-	private void OnLoad(string id, bool succsess)
+	private void OnLoad(string id, bool success)
 	{
 		// Callbacks for other book ids are ignored and do not count toward closing the panel.
 		if( id == bookId )
 		{
 			CharInfo[] chars = LANRIDORCloud.ReadSheet<CharInfo>(bookId, "characters");
 
-			// With a null sheet the method falls through to a message. succsess only tells whether
+			// With a null sheet the method falls through to a message. success only tells whether
 			// the data came from the cloud or from a local file.
 			if( chars != null )
 			{
-				charText.text += (succsess == false) ? "<color=red>Облако недоступно</color>\nЗагружены данные из <b>файла</b>\n" : "Облако доступно\nЗагружены данные из <b>облака</b>\n";
+				charText.text += (success == false) ? "<color=red>Облако недоступно</color>\nЗагружены данные из <b>файла</b>\n" : "Облако доступно\nЗагружены данные из <b>облака</b>\n";
 
 				for( int i = 0; i < chars.Length; i++ )
 				{
 					charText.text += i + " - " + chars[i].name + " (" + chars[i].age + ") <color=red>" + chars[i].health + "</color>\n";
 				}
 			}else{
-				charText.text += (succsess == false) ? "<color=red>Облако недоступно</color>\nДанных в файле нет\n" : "Облако доступно\nДанных нет\n";
+				charText.text += (success == false) ? "<color=red>Облако недоступно</color>\nДанных в файле нет\n" : "Облако доступно\nДанных нет\n";
 			}
 
 			balanceLoaded = true;
