@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: only the members that this project calls, behaving as Unity does
-// where a job depends on it. Engine is the stand-in's own entry for the player in example/.
+// where the game depends on it. Engine is the stand-in's own entry for the player in example/.
 using System;
 using System.Collections.Generic;
 using System.Linq;
